@@ -49,7 +49,7 @@ public static class Scenes {
 		Cannon("FinalCannon", true, new Vector3(60, 0));
 		Wire(Add<Boss>("BossMonster", null, new Vector3(80, 0)));
 		Add<BreakBridge>("BreakBridge", null, new Vector3(10, -1)).gameObject.AddComponent<BoxCollider2D>().gameObject.AddComponent<Animator>();
-		Add<BreakFloor>("BreakFloor", null, new Vector3(30, -1));
+		Add<BreakFloor>("BreakFloor", null, new Vector3(30, -1)).gameObject.AddComponent<BoxCollider2D>();
 	}
 
 	static void Cannon(string name, bool final, Vector3 at)

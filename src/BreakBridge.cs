@@ -21,9 +21,6 @@ public class BreakBridge : MonoBehaviour
         if(IsBroken)
         {
             GetComponent<BoxCollider2D>().enabled = false;
-            // Queued again every frame while broken; the earliest call restores the bridge three
-            // seconds after it broke.
-            Invoke("Idle", 3);
         }
     }
 
@@ -36,13 +33,19 @@ public class BreakBridge : MonoBehaviour
         {
             return; //ゲームが壊れないよう、ここで処理を終える
         }
-        // Each touch by the player schedules its own collapse one second later.
+        // A touch while a break is pending or under way starts no other.
+        if (IsBroken || IsInvoking("Break"))
+        {
+            return;
+        }
         Invoke("Break", 1f);
     }
 
+    // The bridge is whole again three seconds after it broke.
     void Break()
     {
         IsBroken = true;
+        Invoke("Idle", 3);
     }
 
     void Idle()

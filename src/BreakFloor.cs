@@ -14,6 +14,6 @@ public class BreakFloor : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D other)
 	{
 		countJumped++;
-		transform.Translate(new Vector2(0, -countJumped/2))	;
+		transform.Translate(new Vector2(0, -countJumped/2f))	;
 	}
 }

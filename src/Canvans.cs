@@ -395,6 +395,7 @@ public class Canvans : MonoBehaviour {
 		}
 		EndLevelcheck = false;
 		GameStart = true;
+		IsNewGame = false;
 
 		if (PlayeMoveToLevel.currentLevel == 1)
 		{

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,12 +27,27 @@ public abstract class GameTest : IDisposable {
 
 	protected static Canvans Game { get { return Canvans.instance; } }
 
-	// Opens level select until it reaches that level, then loads it.
+	protected static string LastSound { get { return AudioManager.instance.efxSource.clip.name; } }
+
+	protected static int Balls { get { return Engine.Live.OfType<Pocket>().Count(); } }
+
+	// Plays from level 1 up to that level: level select (Continue opens it in a new game too) moves on to the next level.
 	protected static void StartLevel(int level)
 	{
-		PlayeMoveToLevel.currentLevel = level - 1;
-		Game.Play();
+		Game.Continue();
 		Game.LoadLevel();
 		Engine.Frame();
+		while (PlayeMoveToLevel.currentLevel < level)
+		{
+			Game.NextLevel();
+			Game.LoadLevel();
+			Engine.Frame();
+		}
+	}
+
+	// As the example's touch: physics reports that b entered a's trigger.
+	protected static void Touch(string a, string b)
+	{
+		GameObject.Find(a).SendMessage("OnTriggerEnter2D", GameObject.Find(b).GetComponent<Collider2D>());
 	}
 }
