@@ -75,7 +75,13 @@ public static class Scenes {
 
 	static List<T> Items<T>(Transform parent) where T : MonoBehaviour
 	{
-		return Enumerable.Range(0, 4).Select(i => Wire(Add<Image>(typeof(T).Name + i, parent).gameObject.AddComponent<T>())).ToList();
+		return Enumerable.Range(0, 4).Select(i =>
+		{
+			var image = Add<Image>(typeof(T).Name + i, parent);
+			var item = image.gameObject.AddComponent<T>();
+			typeof(T).GetField("ImageView").SetValue(item, image);
+			return item;
+		}).ToList();
 	}
 
 	static T Add<T>(string name, Transform parent = null, Vector3 at = default(Vector3)) where T : Component

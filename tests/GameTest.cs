@@ -45,6 +45,12 @@ public abstract class GameTest : IDisposable {
 		}
 	}
 
+	// Points the game's requests at a closed port, as with no network.
+	protected static void Offline()
+	{
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+	}
+
 	// As the example's touch: physics reports that b entered a's trigger.
 	protected static void Touch(string a, string b)
 	{
