@@ -446,7 +446,7 @@ namespace UnityEngine
 			down = pressed;
 			pressed = new HashSet<KeyCode>();
 			now += Time.deltaTime;
-			var live = Live.Reverse().OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+			var live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
 			foreach (var b in live.Where(b => !b.started))
 				if (Alive(b))
 				{
