@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Program {
+public static class Program {
 
 	static void Main()
 	{
@@ -32,7 +32,7 @@ static class Program {
 					Engine.Frame();
 					break;
 				case "touch":
-					GameObject.Find(words[1]).SendMessage("OnTriggerEnter2D", GameObject.Find(words[2]).GetComponent<Collider2D>());
+					Touch(words[1], words[2]);
 					break;
 				case "wait":
 					Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
@@ -51,6 +51,12 @@ static class Program {
 				Console.WriteLine("error: " + e.Message);
 			}
 		}
+	}
+
+	// Physics reports that object b entered object a's trigger.
+	public static void Touch(string a, string b)
+	{
+		GameObject.Find(a).SendMessage("OnTriggerEnter2D", GameObject.Find(b).GetComponent<Collider2D>());
 	}
 
 	static void Show(Transform t, string indent)

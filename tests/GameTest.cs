@@ -51,9 +51,8 @@ public abstract class GameTest : IDisposable {
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
 	}
 
-	// As the example's touch: physics reports that b entered a's trigger.
 	protected static void Touch(string a, string b)
 	{
-		GameObject.Find(a).SendMessage("OnTriggerEnter2D", GameObject.Find(b).GetComponent<Collider2D>());
+		Program.Touch(a, b);
 	}
 }
