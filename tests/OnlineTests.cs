@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// These need the servers' stand-in: python3 stubs/server.py dotnet test tests
+// These need the servers' stand-in, run as the README's tests are.
 public class OnlineTests : GameTest {
 
 	// The start screen built again, as Back from the more-games screen does, loads the board anew.
