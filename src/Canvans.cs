@@ -193,7 +193,7 @@ public class Canvans : MonoBehaviour {
 				if (Input.GetKeyDown(KeyCode.Escape))
 				{
 					if (highScoreOnline.gameObject.activeInHierarchy)
-						highScoreOnline.gameObject.SetActive(false);
+						OffHighScoreOn();
 					else if (Help.gameObject.activeInHierarchy || Help1.gameObject.activeInHierarchy || Help2.gameObject.activeInHierarchy)
 					{
 						Help.gameObject.SetActive(false);
@@ -208,7 +208,7 @@ public class Canvans : MonoBehaviour {
 						Destroy(Joy);
 						Destroy(Virtual);
 						Destroy(Control);
-						Destroy(Player);
+						Destroy(Player.gameObject);
 						Destroy(JumpButton);
 						
 						Destroy(gameObject);
@@ -578,7 +578,7 @@ public class Canvans : MonoBehaviour {
 		Destroy(Joy);
 		Destroy(Virtual);
 		Destroy(Control);
-		Destroy(Player);
+		Destroy(Player.gameObject);
 		Destroy(JumpButton);
 		
 		Destroy(gameObject);

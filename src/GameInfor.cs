@@ -9,6 +9,7 @@ public class GameInfor : MonoBehaviour
 	public string LinkGame;
 	
 	public Image ImageView;
+	Sprite image;
 	
 	void Awake(){
 		ImageView = GetComponent<Image>();		
@@ -18,7 +19,14 @@ public class GameInfor : MonoBehaviour
 		WWW www = new WWW(ImageLink);
 		yield return www;
 		
-		ImageView.sprite = Sprite.Create(www.texture, new Rect( 0,0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+		Texture2D texture = www.texture;
+		if (image != null)
+		{
+			Destroy(image.texture);
+			Destroy(image);
+		}
+		image = Sprite.Create(texture, new Rect( 0,0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		ImageView.sprite = image;
 	}	
 	
 	public void OnClick()

@@ -8,6 +8,7 @@ public class ItemMore : MonoBehaviour
 	public string ImageLink;
 	public string LinkGame;
 	public Image ImageView;
+	Sprite image;
 	
 	void Awake(){
 		
@@ -16,7 +17,14 @@ public class ItemMore : MonoBehaviour
 		WWW www = new WWW(ImageLink);
 		yield return www;
 		
-		ImageView.sprite = Sprite.Create(www.texture, new Rect( 0,0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+		Texture2D texture = www.texture;
+		if (image != null)
+		{
+			Destroy(image.texture);
+			Destroy(image);
+		}
+		image = Sprite.Create(texture, new Rect( 0,0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		ImageView.sprite = image;
 	}	
 	public void OnClick()
 	{

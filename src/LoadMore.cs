@@ -64,6 +64,9 @@ public class LoadMore : MonoBehaviour
 					gameObject.SetActive(false);
 				}
 				else	{
+					foreach(ItemMore item in GameInfors){
+						item.gameObject.SetActive(false);
+					}
 					int maxIndex = games.Count > 4 ? 4 : games.Count;
 					RuntimePlatform platform = Application.platform;
 					if (CanChooseType)
@@ -110,7 +113,7 @@ public class LoadMore : MonoBehaviour
 						GameInfors[i].gameObject.SetActive(true);
 						GameInfors[i].NameGame = dataNode.ChildNodes[0].InnerText;
 						GameInfors[i].ImageLink = dataNode.ChildNodes[1].InnerText;																		
-						GameInfors[i].LinkGame = "http://www.windowsphone.com/s?appid=" + dataNode.ChildNodes[2].InnerText.Replace("mid:",string.Empty);
+						GameInfors[i].LinkGame = "https://play.google.com/store/apps" + dataNode.ChildNodes[2].InnerText.Replace("market:/",string.Empty);
 						StartCoroutine(GameInfors[i].SetImage()); 
 					}
 					break;				

@@ -149,7 +149,7 @@ public class MoreGameLoad : MonoBehaviour
 						GameInfors[i].gameObject.SetActive(true);
 						GameInfors[i].NameGame = dataNode.ChildNodes[0].InnerText;
 						GameInfors[i].ImageLink = dataNode.ChildNodes[1].InnerText;																		
-						GameInfors[i].LinkGame = "http://www.windowsphone.com/s?appid=" + dataNode.ChildNodes[2].InnerText.Replace("mid:",string.Empty);
+						GameInfors[i].LinkGame = "https://play.google.com/store/apps" + dataNode.ChildNodes[2].InnerText.Replace("market:/",string.Empty);
 						print("Url " + GameInfors[i].ImageLink);
 						StartCoroutine(GameInfors[i].SetImage()); 
 					}

@@ -94,6 +94,7 @@ public class MenuTests : GameTest {
 		Engine.Press(KeyCode.Escape);
 		Engine.Frame();
 		Assert.Equal(6, Application.loadedLevel);
+		Assert.False(Object.FindObjectOfType<Player>());
 		Object.FindObjectOfType<MoreGameLoad>().BackHomeScene();
 		Assert.True(Engine.quit);
 	}
@@ -104,6 +105,7 @@ public class MenuTests : GameTest {
 		Game.MoreGame();
 		Assert.Equal(6, Application.loadedLevel);
 		Assert.True(Game == null);
+		Assert.False(Object.FindObjectOfType<Player>());
 		Object.FindObjectOfType<MoreGameLoad>().BackHomeScene();
 		Engine.Frame();
 		Game.Play();

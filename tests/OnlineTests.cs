@@ -50,6 +50,9 @@ public class OnlineTests : GameTest {
 		Game.OffHighScoreOn();
 		Assert.Empty(Rows());
 		Game.ShowHighScoreOnline();
+		Engine.Press(KeyCode.Escape);
+		Engine.Frame();
+		Game.ShowHighScoreOnline();
 		Assert.Equal(4, Rows().Count());
 	}
 
@@ -75,7 +78,7 @@ public class OnlineTests : GameTest {
 		Assert.All(screen.GameInfors, g => Assert.True(g.gameObject.activeInHierarchy && g.ImageView.sprite != null));
 		Assert.Equal("Jungle Run", screen.GameInfors[0].NameGame);
 		screen.GameInfors[3].OnClick();
-		Assert.Equal("http://www.windowsphone.com/s?appid=market://details?id=com.example.deepdiver", Engine.LastURL);
+		Assert.Equal("https://play.google.com/store/apps/details?id=com.example.deepdiver", Engine.LastURL);
 	}
 
 	[Theory]
@@ -113,7 +116,10 @@ public class OnlineTests : GameTest {
 		Engine.Run(1.1f);
 		Assert.All(strip.GameInfors, g => Assert.True(g.gameObject.activeInHierarchy && g.ImageView.sprite != null));
 		strip.GameInfors[1].OnClick();
-		Assert.Equal("http://www.windowsphone.com/s?appid=market://details?id=com.example.castlebricks", Engine.LastURL);
+		Assert.Equal("https://play.google.com/store/apps/details?id=com.example.castlebricks", Engine.LastURL);
+		var image = strip.GameInfors[0].ImageView.sprite;
+		Engine.Run(180);
+		Assert.True(image == null && image.texture == null && strip.GameInfors[0].ImageView.sprite != null);
 	}
 
 	[Fact]

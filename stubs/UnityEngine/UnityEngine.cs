@@ -31,10 +31,10 @@ namespace UnityEngine
 				g.transform.parent?.children.Remove(g.transform);
 				g.Kill();
 			}
-			else if (o is Component c && !c.destroyed)
+			else if (o != null)
 			{
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
+				o.destroyed = true;
+				(o as Component)?.gameObject.components.Remove((Component)o);
 			}
 		}
 
@@ -347,7 +347,8 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name }; }
+		public Texture2D texture { get; private set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name, texture = texture }; }
 	}
 
 	public class WWWForm
