@@ -78,7 +78,7 @@ public class Canvans : MonoBehaviour {
 	public List<PlayerInfor> PlayerInforsOnline;
 	string strMark;
 
-	string name;
+	string yourName;
 	bool IsGameOver;
 
 	public Text ErrorConnect;
@@ -295,7 +295,7 @@ public class Canvans : MonoBehaviour {
 
 	public void OK()
 	{
-		UpLoadScore(name, Score);
+		UpLoadScore(yourName, Score);
 		InputPanel.gameObject.SetActive(false);
 	}
 
@@ -493,7 +493,7 @@ public class Canvans : MonoBehaviour {
 
 	public void NewYourName(string newName)
 	{
-		name = newName;
+		yourName = newName;
 	}
 
 	public void UpLoadScore(string name, int score)
@@ -518,15 +518,15 @@ public class Canvans : MonoBehaviour {
 			xml.XmlResolver = null;
 			xml.LoadXml(www.text);
 			
-			XmlNodeList diems = xml.LastChild.ChildNodes;
-			int max = Mathf.Min(4, diems.Count);
+			XmlNodeList scores = xml.LastChild.ChildNodes;
+			int max = Mathf.Min(4, scores.Count);
 			for (int i = 0; i < max; i++)
 			{
-				XmlNode dataNode = diems[i];
-				PlayerInfor Player = new PlayerInfor();
-				Player.PlayerName = dataNode.ChildNodes[1].InnerText;
-				Player.PlayerScore = System.Convert.ToInt32(dataNode.ChildNodes[2].InnerText);
-				PlayerInforsOnline.Add(Player);
+				XmlNode dataNode = scores[i];
+				PlayerInfor infor = new PlayerInfor();
+				infor.PlayerName = dataNode.ChildNodes[1].InnerText;
+				infor.PlayerScore = System.Convert.ToInt32(dataNode.ChildNodes[2].InnerText);
+				PlayerInforsOnline.Add(infor);
 			}
 		}
 	}
