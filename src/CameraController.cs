@@ -20,7 +20,7 @@ public class CameraController : MonoBehaviour {
 		_min = Bounds.bounds.min;
 		_max = Bounds.bounds.max;
 		IsFollowing = true;
-		player = FindObjectOfType<Player>().gameObject.transform;
+		player = FindObjectOfType<Player>().transform;
 	}
 
 	public void Update()

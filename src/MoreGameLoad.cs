@@ -21,7 +21,7 @@ public class MoreGameLoad : MonoBehaviour
 	public GameObject ButtonReload;
 	public static bool IsQuit = false;
 	void Start(){
-		Camera.main.GetComponent<Camera>().aspect = 1.6666666f; 
+		Camera.main.aspect = 1.6666666f; 
 		MoregameBoard.gameObject.SetActive(false);
 		LoadData();
 	}
