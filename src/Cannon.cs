@@ -17,8 +17,8 @@ public class Cannon : MonoBehaviour {
 
 	void Fire()
 	{
-		var ngoi = Pocket.Spawn(Ngoi.position).GetComponent<Pocket>();
-		ngoi.setSpeed(speed);
+		var pocket = Pocket.Spawn(Ngoi.position).GetComponent<Pocket>();
+		pocket.setSpeed(speed);
 		anim.speed = 1;
 		AudioManager.instance.PlaySingle(FireSound);
 	}
