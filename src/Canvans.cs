@@ -502,7 +502,7 @@ public class Canvans : MonoBehaviour {
 		string _addURL = "http://push.scores.example:8089/sc/score.jsp?partner_id=" + 2 + "&game_id=" + gameId + "&score=" + score + "&name=" + name + "&mark=" + strMark;
 		WWWForm _wf = new WWWForm();
 		_wf.AddField("", "");
-		WWW _www = new WWW(_addURL, _wf);
+		new WWW(_addURL, _wf);
 		Debug.Log("Up diem thanh cong");
 	}
 
