@@ -34,7 +34,8 @@ namespace UnityEngine
 			else if (o != null)
 			{
 				o.destroyed = true;
-				(o as Component)?.gameObject.components.Remove((Component)o);
+				if (o is Component c)
+					c.gameObject.components.Remove(c);
 			}
 		}
 
